@@ -116,8 +116,8 @@ public class CSoundManager : MonoBehaviour {
 
     public void setmainVol()
     {
-        // These setters send the raw 0 to 1 value to names that differ from the ones set in Start.
-        mainMixer.SetFloat("mainVol", mainVol);
+        // These setters convert the 0 to 1 value to decibels and use the same names as Start.
+        setValue(mainMixer, "mainVol", mainVol);
     }
 
 
@@ -126,7 +126,7 @@ public class CSoundManager : MonoBehaviour {
 
     public void setmusicVol()
     {
-        musicMixer.SetFloat("musicVol", musicVol);
+        setValue(musicMixer, "musicMasterVol", musicVol);
     }
 
     //这是指定环境音效
@@ -134,7 +134,7 @@ public class CSoundManager : MonoBehaviour {
     
     public void setsoundVol()
     {
-        soundMixer.SetFloat("soundVol", soundVol);
+        setValue(soundMixer, "soundMasterVol", soundVol);
     }
 
 }

@@ -162,11 +162,11 @@ public class UICatShow : MonoBehaviour
                         {
                             return;
                         }
-                        // The new entry is tinted before the old one is reset; if the same entry
-                        // is clicked again, it ends up white.
+                        // The old entry is reset before the new one is tinted; if the same entry
+                        // is clicked again, it stays tinted.
+                        backColor(defaultSelectId);
                         CatShowOne csOne = showDIct[id];
                         csOne.back.color = selectColor;
-                        backColor(defaultSelectId);
                         defaultSelectId = csOne.id;
                         reClickOne();
                     }

@@ -221,7 +221,7 @@ public class catManager : MonoBehaviour
     /// <param name="place">操作的格子</param>
     /// <param name="sameid">操作的猫种类</param>
     /// <param name="show">是否显示</param>
-    public void showSphere(int place, int sameid, bool show)
+    public void showSphere(int place, int sameid, bool show = true)
     {
         for (int i = 0; i < globalData.MaxPlace; i++)
         {

@@ -53,7 +53,7 @@ namespace Velriria {
                 });
         }
         public static void OnUse(string itemID, int itemNumer) {
-            TalkingData.talkingDataClass.CallStatic("onPurchase", new object[] {
+            TalkingData.talkingDataClass.CallStatic("onUse", new object[] {
                     itemID,
                     itemNumer
                 });
