@@ -22,7 +22,11 @@ public class Host
             Application.persistentDataPath = saveFolder;
         Scene.Build();
         while (catManager.inst == null || gameRoot.inst?.HeroPlayer?.userCom == null || catManager.inst.catList.Count == 0)
+        {
+            if (clock.Elapsed.TotalSeconds > 20)
+                throw new TimeoutException("the game did not build its player: " + string.Join("; ", StandIn.errors));
             Frame();
+        }
         Wait(0.3);
     }
 
@@ -50,6 +54,7 @@ public class Host
         string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0)
             return string.Empty;
+        LayOut();
         switch (words[0])
         {
             case "tap" when words.Length == 3:
@@ -76,6 +81,14 @@ public class Host
                 return string.Empty;
         }
         return "unknown command: " + line;
+    }
+
+    /// <summary>What the collection's grid layout would do: its entries in rows of five.</summary>
+    static void LayOut()
+    {
+        Transform list = StandIn.FindActive("catshowUI/showList")?.transform;
+        for (int i = 0; list != null && i < list.childCount; i++)
+            list.GetChild(i).localPosition = new Vector3(i % 5 * 120 - 240, 400 - i / 5 * 120, 0);
     }
 
     /// <summary>The app loses focus, and the game saves.</summary>

@@ -78,7 +78,7 @@ namespace UnityEngine
             foreach (GameObject g in Engine.DrawOrder().Reverse())
             {
                 Image img = g.GetComponent<Image>();
-                if (img == null || !img.isActiveAndEnabled || !img.raycastTarget || img.rectTransform.sizeDelta.x <= 0)
+                if (img == null || !img.isActiveAndEnabled || !img.raycastTarget || img.rectTransform.sizeDelta.x <= 0 || img.rectTransform.sizeDelta.y <= 0)
                     continue;
                 if (img.GetPixelAdjustedRect().Contains(img.rectTransform.InverseTransformPoint(world)) && img.IsRaycastLocationValid(screen, Camera.main))
                     return g;
