@@ -1,5 +1,5 @@
 // Stand-in for the DragonBones runtime's armature component: no skeleton is drawn; the animation
-// tracks which animation plays and for how many times.
+// tracks which animation plays.
 using UnityEngine;
 
 namespace DragonBones
@@ -8,13 +8,11 @@ namespace DragonBones
     {
         public bool isPlaying { get; private set; }
         public string lastAnimationName { get; private set; }
-        public int playTimes { get; private set; }
 
-        /// <summary>playTimes -1 or 0 loops until stopped.</summary>
+        /// <summary>Plays until stopped: nothing here counts the repeats.</summary>
         public void Play(string animationName, int playTimes)
         {
             lastAnimationName = animationName;
-            this.playTimes = playTimes;
             isPlaying = true;
         }
 

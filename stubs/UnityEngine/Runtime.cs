@@ -17,11 +17,10 @@ namespace UnityEngine
 
     public static class Input
     {
-        internal static bool down, up, held;
+        internal static bool down, up;
         public static Vector3 mousePosition { get; internal set; }
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
-        public static bool GetMouseButton(int button) => button == 0 && held;
     }
 
     public static class Screen
@@ -59,7 +58,6 @@ namespace UnityEngine
         /// <summary>Where log lines go; the host may point it elsewhere.</summary>
         public static TextWriter output = Console.Error;
         public static void Log(object message) => output.WriteLine(message);
-        public static void LogWarning(object message) => output.WriteLine("Warning: " + message);
         public static void LogError(object message) => output.WriteLine("Error: " + message);
     }
 

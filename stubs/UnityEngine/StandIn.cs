@@ -33,7 +33,7 @@ namespace UnityEngine
             errors.Clear();
             Time.time = Time.deltaTime = 0;
             Time.frameCount = 0;
-            Input.down = Input.up = Input.held = false;
+            Input.down = Input.up = false;
             pressed = null;
         }
 
@@ -93,7 +93,7 @@ namespace UnityEngine
             GameObject hit = RaycastUI(screen);
             pressed = target != null && (hit == null || IsUnder(hit, target) || IsUnder(target, hit)) ? target : hit;
             Input.mousePosition = screen;
-            Input.down = Input.held = true;
+            Input.down = true;
         }
 
         public static void Move(Vector2 screen) => Input.mousePosition = screen;
@@ -103,7 +103,6 @@ namespace UnityEngine
         {
             Input.mousePosition = screen;
             Input.up = true;
-            Input.held = false;
             for (Transform t = pressed?.transform; t != null; t = t.parent)
             {
                 var handlers = t.gameObject.components.OfType<IPointerClickHandler>().Where(h => h is Behaviour b && b.isActiveAndEnabled).ToList();
