@@ -13,17 +13,8 @@ using Xunit;
 /// rows and language lookups.</summary>
 public class RuleTests : GameTest
 {
-    double Money => hero.userData.moneyb * Math.Pow(10, hero.userData.moneye);
     string Message => Run("show").Split('\n').Last();
     static List<int> Places(params int[] cats) => cats.Concat(Enumerable.Repeat(0, 12 - cats.Length)).ToList();
-
-    /// <summary>A game past the tutorial whose save was changed by edit, saved and read back.</summary>
-    void Played(Action<UserData> edit)
-    {
-        Start();
-        hero.userData.newbie = -1;
-        Restart(edit);
-    }
 
     void Restart(Action<UserData> edit)
     {
@@ -38,10 +29,7 @@ public class RuleTests : GameTest
     {
         edit(hero.userData);
         host.Quit();
-        string path = Path.Combine(saveDir, "ud.dat");
-        JObject save = JObject.Parse(CChangeStr.jje(File.ReadAllText(path)));
-        save["moneyTime"] = DateTime.Now.AddSeconds(-seconds);
-        File.WriteAllText(path, CChangeStr.jja(save.ToString(Formatting.None)));
+        EditSave(d => d.moneyTime = DateTime.Now.AddSeconds(-seconds));
         Start();
     }
 
@@ -99,7 +87,7 @@ public class RuleTests : GameTest
     public void PricesGrowPerCatAndToolsChangeIncomeAndPrices()
     {
         // Money is read right after a start: a cat placed then pays its first coins 2 s later.
-        Played(d => { d.catUserData = Places(); d.moneyb = 1; d.moneye = 4; });
+        StartPlayed(d => { d.catUserData = Places(); d.moneyb = 1; d.moneye = 4; });
         Assert.Equal("100", ui.catHomePrice.text);
         double before = Money;
         Run("tap cathomeRoot");
@@ -152,7 +140,7 @@ public class RuleTests : GameTest
     [Fact]
     public void BuyingWithTooLittleMoneyOrTooFewDiamondsChangesNothing()
     {
-        Played(d => { d.catUserData = Places(); d.maxLv = 5; d.moneyb = 9.9f; d.moneye = 1; d.diamond = 22; });
+        StartPlayed(d => { d.catUserData = Places(); d.maxLv = 5; d.moneyb = 9.9f; d.moneye = 1; d.diamond = 22; });
         Run("tap cathomeRoot");
         Assert.Equal("message: " + Language.GetLang(1103), Message);
         Assert.Equal(Places(), Board);
@@ -176,7 +164,7 @@ public class RuleTests : GameTest
     [Fact]
     public void SpeedBoostCostsDiamondsAddsTimeAndIsCapped()
     {
-        Played(d => d.diamond = 9);
+        StartPlayed(d => d.diamond = 9);
         Run("tap btnSpeed", "tap diamondButton");
         Assert.Equal(6, hero.userData.diamond);
         Assert.InRange(hero.userData.getSpeed2Have(), 148, 150);
@@ -297,7 +285,7 @@ public class RuleTests : GameTest
     [Fact]
     public void ShopToolRowsAfterAPurchase()
     {
-        Played(d => { d.catUserData = Places(); d.moneyb = 1; d.moneye = 4; });
+        StartPlayed(d => { d.catUserData = Places(); d.moneyb = 1; d.moneye = 4; });
         Run("tap shop", "tap toggleTool");
         ToolShopOne Row(int key) => StandIn.FindActive("tool_" + key).GetComponent<ToolShopOne>();
         // Rows alternate: even positions show tool 1, odd ones tool 2, one level per pair.
