@@ -179,12 +179,8 @@ public class NetLiving
     /// </summary>
     public void getMoney()
     {
-        float speed = userData.getSpeed2Have() > 0 ? globalData.catGetSpeed : 1;
-        int parm5 = userCom.get5Have() > 0 ? globalData.onlineGet5Reward : 1;
-        if (speed != userCom.catSpeed || parm5 != userCom.online5parm)
+        if (userCom.followTimers())
         {
-            userCom.catSpeed = speed;
-            userCom.online5parm = parm5;
             UIMain.inst.needComputSec = true;
         }
         for (int i = 0; i < catManager.inst.catList.Count; i++)

@@ -39,6 +39,7 @@ public class UserCom
         computBefore();
         computTools();
         checkFull();
+        followTimers();
         lastADCatTime = Fun.Now;
         lastOnlineFree = lastADCatTime;
     }
@@ -90,6 +91,19 @@ public class UserCom
         List<int> parm2 = gameRoot.inst.toolXMLDict[2].parm;
         tool1 = hero.userData.tools1 > 0 ? 1 + parm1[hero.userData.tools1 - 1] / 100f : 1;
         tool2 = hero.userData.tools2 > 0 ? 1 - parm2[hero.userData.tools2 - 1] / 100f : 1;
+    }
+
+    /// <summary>
+    /// Follows the speed boost and the x5 bonus; true when either changed.
+    /// </summary>
+    public bool followTimers()
+    {
+        float speed = hero.userData.getSpeed2Have() > 0 ? globalData.catGetSpeed : 1;
+        int parm5 = get5Have() > 0 ? globalData.onlineGet5Reward : 1;
+        bool changed = speed != catSpeed || parm5 != online5parm;
+        catSpeed = speed;
+        online5parm = parm5;
+        return changed;
     }
 
     public void checkFull()
