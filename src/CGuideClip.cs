@@ -107,6 +107,8 @@ public class CGuideClip : MonoBehaviour
 	List<CGuideStep> steps = new List<CGuideStep>();
 	public int nowStep = -1;
 	public int heroStep = -1;
+	// False while the open step still waits on its delay or on offgetUI.
+	bool stepShown;
 	public Transform topUILeft;
 	public Transform centerUI;
 
@@ -443,6 +445,7 @@ public class CGuideClip : MonoBehaviour
 
 	void open()
 	{
+		stepShown = false;
 		StartCoroutine(opening());
 	}
 
@@ -556,6 +559,7 @@ public class CGuideClip : MonoBehaviour
 				front.gameObject.SetActive(false);
 			}
 		}
+		stepShown = true;
 	}
 
 	public void next()
@@ -580,10 +584,10 @@ public class CGuideClip : MonoBehaviour
 
 	public void checkFinish(int type)
 	{
-		if (heroStep == -1)
+		// An action before open() has shown the step does not count. Only an action that matches
+		// this step's guidefinish moves the tutorial on.
+		if (heroStep == -1 || !stepShown)
 			return;
-		// nowStep must point at a step that open() has shown. Only an action that matches this
-		// step's guidefinish moves the tutorial on.
 		CGuideStep step = steps[nowStep];
 		if (step.guidefinish!=type)
 			return;

@@ -197,6 +197,9 @@ public class RuleTests : GameTest
         Assert.InRange(Money - before, 2 * off - 0.1, 2 * off + 8.1);
         Assert.False(ui.offgetUI.gameObject.activeSelf);
         Assert.DoesNotContain("reward video shown", log.ToString());
+        // The tap that closed the panel does not finish the tutorial step waiting behind it.
+        Run("wait 0.2");
+        Assert.Equal((0, Language.GetLang(1801)), (CGuideClip.inst.heroStep, CGuideClip.inst.readmetext.text));
 
         Away(10000, d => d.newbie = -1);
         before = Money;
