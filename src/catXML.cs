@@ -37,18 +37,18 @@ public class catXML {
         height = _catXml.GetAttribute("height");
         weight = _catXml.GetAttribute("weight");
         desc = _catXml.GetAttribute("desc");
-        getb = float.Parse(_catXml.GetAttribute("produceB"));
+        getb = float.Parse(_catXml.GetAttribute("produceB"), System.Globalization.CultureInfo.InvariantCulture);
         gete = int.Parse(_catXml.GetAttribute("produceE"));
         // The value is scaled by 0.001, so a time of 1500 in the file becomes 1.5.
-        longtime = float.Parse(_catXml.GetAttribute("time")) * 0.001f;
-        buyb = float.Parse(_catXml.GetAttribute("goldB"));
+        longtime = float.Parse(_catXml.GetAttribute("time"), System.Globalization.CultureInfo.InvariantCulture) * 0.001f;
+        buyb = float.Parse(_catXml.GetAttribute("goldB"), System.Globalization.CultureInfo.InvariantCulture);
         buye = int.Parse(_catXml.GetAttribute("goldE"));
         diamond = int.Parse(_catXml.GetAttribute("diamond"));
-        sellb = float.Parse(_catXml.GetAttribute("huigouB"));
+        sellb = float.Parse(_catXml.GetAttribute("huigouB"), System.Globalization.CultureInfo.InvariantCulture);
         selle = int.Parse(_catXml.GetAttribute("huigouE"));
-        xishu = float.Parse(_catXml.GetAttribute("xishu"));
+        xishu = float.Parse(_catXml.GetAttribute("xishu"), System.Globalization.CultureInfo.InvariantCulture);
         // valueH and valueS are fractions of the bar width in the shop. See UIShop.loadShop.
-        showm = float.Parse(_catXml.GetAttribute("valueH"));
-        showt = float.Parse(_catXml.GetAttribute("valueS"));
+        showm = float.Parse(_catXml.GetAttribute("valueH"), System.Globalization.CultureInfo.InvariantCulture);
+        showt = float.Parse(_catXml.GetAttribute("valueS"), System.Globalization.CultureInfo.InvariantCulture);
     }
 }

@@ -38,7 +38,7 @@ public class toolXML {
                     ','
                 });
             STRUBigMoney money = new STRUBigMoney();
-            money.b = float.Parse(parts[0]);
+            money.b = float.Parse(parts[0], System.Globalization.CultureInfo.InvariantCulture);
             money.e = int.Parse(parts[1]);
             be.Add(money);
             // Formatted once here so the shop can display prices without reformatting them.
