@@ -66,7 +66,7 @@ public class CSoundManager : MonoBehaviour {
     {
         // Every AudioSource under the scene, including those on inactive children, is routed to
         // the ambient sound group.
-        AudioSource[] cs = scene.GetComponentsInChildren<AudioSource>();
+        AudioSource[] cs = scene.GetComponentsInChildren<AudioSource>(true);
         for(int i = 0; i < cs.Length; i++)
         {
             SetSceneSoundMixer(cs[i]);
