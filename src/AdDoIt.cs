@@ -205,6 +205,9 @@ public class AdDoIt : MonoBehaviour {
         if (AdsManager.instance.IsAvailableRewardVideo())
 		{
 			AdsManager.instance.ShowRewardVideo(true);
+            // A retry still waiting from an earlier failed call is dropped with its overlay.
+            needReplay = false;
+            UIMain.inst.adBlack.SetActive(false);
 
             string showAdId = (rewardType * 100+1).ToString();
             TalkingData.OnCustomEvent(showAdId, "ad", "1");
