@@ -80,9 +80,10 @@ public class gameRoot : MonoBehaviour
         string path;
         string xmlname = "ud.dat";
         path = string.Format("{0}/{1}", Application.persistentDataPath, xmlname);
-        StreamWriter sw = new StreamWriter(path);
-        sw.Write(txt);
-        sw.Close();
+        using (StreamWriter sw = new StreamWriter(path))
+        {
+            sw.Write(txt);
+        }
     }
     void OnApplicationFocus(bool bFocus)
     {
