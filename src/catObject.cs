@@ -322,9 +322,8 @@ public class catObject : MonoBehaviour
         }
         else
         {
-            // Lerps from mmsSizeMax each frame rather than from the current size.
-            mmsSize = Mathf.Lerp(mmsSizeMax, 1, Time.deltaTime * movieSpeed);
-            if(tmpPos < 0.001f)
+            mmsSize = Mathf.Lerp(mmsSize, 1, Time.deltaTime * movieSpeed);
+            if(mmsSize - 1 < 0.001f)
             {
                 moneyMovieShowStat = 3;
             }
