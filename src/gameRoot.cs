@@ -41,6 +41,9 @@ public class gameRoot : MonoBehaviour
     void readuserdata(string txt)
     {
         userDataText = CChangeStr.jje(txt);
+        // Parsed here, inside load's try, so a save that does not parse (empty or cut short)
+        // starts a new profile too.
+        Newtonsoft.Json.Linq.JObject.Parse(userDataText);
     }
     float saveTimeout;
     /// <summary>
