@@ -1,32 +1,36 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
 /// <summary>
 /// Shop screen with two tabs: cats (tabIdx 1) and tool upgrades (tabIdx 2). Item rows are built
 /// once in loadShop and then only restyled by the refresh methods.
 /// </summary>
-public class UIShop : UnityEngine.MonoBehaviour {
-    public UnityEngine.UI.Button shopCloseButton;
-    public UnityEngine.UI.Text titleText;
-    public UnityEngine.UI.Text titleCat;
-    public UnityEngine.UI.Text titleTool;
-    public UnityEngine.GameObject catDefault;
-    public UnityEngine.GameObject toolDefault;
-    public UnityEngine.Transform scrollCat;
-    public UnityEngine.Transform scrollTool;
-    public UnityEngine.UI.Toggle toggleCat;
-    public UnityEngine.UI.Toggle toggleTool;
+public class UIShop : MonoBehaviour {
+    public Button shopCloseButton;
+    public Text titleText;
+    public Text titleCat;
+    public Text titleTool;
+    public GameObject catDefault;
+    public GameObject toolDefault;
+    public Transform scrollCat;
+    public Transform scrollTool;
+    public Toggle toggleCat;
+    public Toggle toggleTool;
     public UIOnlineEffect eff;
     /// <summary>
     /// Cat rows keyed by cat id, the same keys as gameRoot.inst.catXMLDict.
     /// </summary>
-    private System.Collections.Generic.Dictionary<int, CatShopOne> shopDIct = new System.Collections.Generic.Dictionary<int, CatShopOne>();
+    private Dictionary<int, CatShopOne> shopDIct = new Dictionary<int, CatShopOne>();
     /// <summary>
     /// Tool rows keyed by toolId * 10000 + level index. For example, tool 2 at index 3 gives 20003.
     /// </summary>
-    private System.Collections.Generic.Dictionary<int, ToolShopOne> toolDIct = new System.Collections.Generic.Dictionary<int, ToolShopOne>();
+    private Dictionary<int, ToolShopOne> toolDIct = new Dictionary<int, ToolShopOne>();
     /// <summary>
     /// Tint for the cat row that can currently be had for free by watching an ad. Parsed in
     /// initShopUI.
     /// </summary>
-    private UnityEngine.Color adColor;
+    private Color adColor;
     /// <summary>
     /// Remembers the tab between openings. onClose resets it to the cat tab.
     /// </summary>
@@ -35,7 +39,7 @@ public class UIShop : UnityEngine.MonoBehaviour {
     /// toolDIct keys copied in insertion order, fixed once loadShop has run. refreshTools and
     /// buyToolRefresh read them by position.
     /// </summary>
-    private System.Collections.Generic.List<int> toolKeys;
+    private List<int> toolKeys;
     private bool inited;
     private NetLiving hero;
     /// <summary>
@@ -43,8 +47,6 @@ public class UIShop : UnityEngine.MonoBehaviour {
     /// false, so a reward is granted at most once per request.
     /// </summary>
     private bool show;
-    public UIShop() {
-    }
     private void Start() {
     }
     /// <summary>
@@ -52,23 +54,23 @@ public class UIShop : UnityEngine.MonoBehaviour {
     /// </summary>
     public void initShopUI(NetLiving _hero) {
         hero = _hero;
-        UnityEngine.ColorUtility.TryParseHtmlString("#00FFEE", out adColor);
-        EventTriggerListener.Get(((UnityEngine.Component)shopCloseButton).gameObject).onClick = new EventTriggerListener.VoidDelegate(onClose);
-        titleText.text = Language.GetLang(1201, new object[0]);
-        titleCat.text = Language.GetLang(1202, new object[0]);
-        titleTool.text = Language.GetLang(1203, new object[0]);
+        ColorUtility.TryParseHtmlString("#00FFEE", out adColor);
+        EventTriggerListener.Get(shopCloseButton.gameObject).onClick = onClose;
+        titleText.text = Language.GetLang(1201);
+        titleCat.text = Language.GetLang(1202);
+        titleTool.text = Language.GetLang(1203);
     }
     /// <summary>
     /// Toggle callback. A transform whose name contains "Cat" selects the cat tab; any other name
     /// selects the tool tab. Only the toggle whose object is active triggers a refresh.
     /// </summary>
-    public void changeToggle(UnityEngine.Transform tfm) {
-        if (((UnityEngine.Object)tfm).name.Contains("Cat")) {
-            if (((UnityEngine.Component)tfm).gameObject.activeSelf) {
+    public void changeToggle(Transform tfm) {
+        if (tfm.name.Contains("Cat")) {
+            if (tfm.gameObject.activeSelf) {
                 tabIdx = 1;
                 refreshCats();
             }
-        } else if (((UnityEngine.Component)tfm).gameObject.activeSelf) {
+        } else if (tfm.gameObject.activeSelf) {
             tabIdx = 2;
             // Opening the tool tab reports guide step 9 as done.
             CGuideClip.inst.checkFinish(9);
@@ -83,7 +85,7 @@ public class UIShop : UnityEngine.MonoBehaviour {
         if (!inited) {
             loadShop();
         }
-        if (base.gameObject.activeSelf) {
+        if (gameObject.activeSelf) {
             onClose(null);
             return;
         }
@@ -94,14 +96,14 @@ public class UIShop : UnityEngine.MonoBehaviour {
         } else {
             refreshTools();
         }
-        base.gameObject.SetActive(true);
+        gameObject.SetActive(true);
     }
     /// <summary>
     /// Restyles the first hero.userData.maxLv cats in catXMLDict key order. This relies on maxLv
     /// not exceeding the number of cats and on the key order matching cat levels.
     /// </summary>
     private void refreshCats() {
-        System.Collections.Generic.List<int> keys = new System.Collections.Generic.List<int>(gameRoot.inst.catXMLDict.Keys);
+        List<int> keys = new List<int>(gameRoot.inst.catXMLDict.Keys);
         for (int i = 0; i < hero.userData.maxLv; i++) {
             int keyOne = keys[i];
             catXML oneXML = gameRoot.inst.catXMLDict[keyOne];
@@ -128,7 +130,7 @@ public class UIShop : UnityEngine.MonoBehaviour {
                         shopOne.price.text = "Free";
                     }
                     else {
-                        shopOne.btn_image.color = UnityEngine.Color.white;
+                        shopOne.btn_image.color = Color.white;
                         shopOne.img_ad.enabled = false;
                         shopOne.img_buy.enabled = true;
                         shopOne.img_buydiamond.enabled = false;
@@ -178,13 +180,13 @@ public class UIShop : UnityEngine.MonoBehaviour {
         CatShopOne template = this.catDefault.GetComponent<CatShopOne>();
         // Width of the bar that holds the m and t images. Each cat's showm and showt are fractions
         // of it.
-        UnityEngine.RectTransform barRect = template.m.transform.parent.GetComponent<UnityEngine.RectTransform>();
+        RectTransform barRect = template.m.transform.parent.GetComponent<RectTransform>();
         float fullWidth = barRect.sizeDelta.x;
-        System.Collections.Generic.List<int> catKeys = new System.Collections.Generic.List<int>(gameRoot.inst.catXMLDict.Keys);
+        List<int> catKeys = new List<int>(gameRoot.inst.catXMLDict.Keys);
         for (int i = 0; i < catKeys.Count; i++) {
             int catId = catKeys[i];
             catXML oneXML = gameRoot.inst.catXMLDict[catId];
-            UnityEngine.GameObject catObj = UnityEngine.Object.Instantiate<UnityEngine.GameObject>(this.catDefault);
+            GameObject catObj = Instantiate(this.catDefault);
             catObj.name = string.Format("cat_{0}", catId);
             // Passing false keeps the clone's local layout instead of preserving its world
             // position under the new parent.
@@ -193,14 +195,14 @@ public class UIShop : UnityEngine.MonoBehaviour {
             shopOne.idx = catId;
             this.shopDIct.Add(catId, shopOne);
             // The click handler is on btn_buy, so onBuy reads CatShopOne from the button's parent.
-            EventTriggerListener.Get(shopOne.btn_buy.gameObject).onClick = new EventTriggerListener.VoidDelegate(onBuy);
+            EventTriggerListener.Get(shopOne.btn_buy.gameObject).onClick = onBuy;
             string path = string.Format("images/cats/Icon_{0}", oneXML.id);
             // Icon path follows the cat id, for example images/cats/Icon_7. A missing file leaves
             // the sprite null.
-            UnityEngine.Sprite sprite = (object)UnityEngine.Resources.Load(path, typeof(UnityEngine.Sprite)) as UnityEngine.Sprite;
+            Sprite sprite = Resources.Load(path, typeof(Sprite)) as Sprite;
             shopOne.img.sprite = sprite;
             shopOne.nm.text = string.Format("LV.{0} {1}", oneXML.id, "???");
-            shopOne.btn_image.color = UnityEngine.Color.white;
+            shopOne.btn_image.color = Color.white;
             shopOne.img_coop.enabled = true;
             shopOne.img_ad.enabled = false;
             shopOne.img_buy.enabled = false;
@@ -208,7 +210,7 @@ public class UIShop : UnityEngine.MonoBehaviour {
             shopOne.img.enabled = false;
             shopOne.price.text = string.Empty;
             shopOne.btn_buy.enabled = false;
-            UnityEngine.Vector2 sizeDelta = shopOne.m.rectTransform.sizeDelta;
+            Vector2 sizeDelta = shopOne.m.rectTransform.sizeDelta;
             // With a bar 200 wide and showm 0.35, the m image becomes 70 wide.
             sizeDelta.x = fullWidth * oneXML.showm;
             shopOne.m.rectTransform.sizeDelta = sizeDelta;
@@ -217,25 +219,25 @@ public class UIShop : UnityEngine.MonoBehaviour {
             shopOne.t.rectTransform.sizeDelta = sizeDelta;
             catObj.SetActive(true);
         }
-        System.Collections.Generic.List<int> toolIds = new System.Collections.Generic.List<int>(gameRoot.inst.toolXMLDict.Keys);
+        List<int> toolIds = new List<int>(gameRoot.inst.toolXMLDict.Keys);
         for (int j = 0; j < toolIds.Count; j++) {
             int toolId = toolIds[j];
             toolXML oneTool = gameRoot.inst.toolXMLDict[toolId];
             for (int k = 0; k < oneTool.maxLv; k++) {
-                UnityEngine.GameObject toolObj = UnityEngine.Object.Instantiate<UnityEngine.GameObject>(this.toolDefault);
+                GameObject toolObj = Instantiate(this.toolDefault);
                 // The key stays unique while a tool has fewer than 10000 levels.
                 int toolKey = toolId * 10000 + k;
                 toolObj.name = string.Format("tool_{0}", toolKey);
                 toolObj.transform.SetParent(this.toolDefault.transform.parent, false);
                 ToolShopOne toolOne = toolObj.GetComponent<ToolShopOne>();
                 toolOne.idx = toolId;
-                toolOne.text_get.text = Language.GetLang(1204, new object[0]);
+                toolOne.text_get.text = Language.GetLang(1204);
                 this.toolDIct.Add(toolKey, toolOne);
-                EventTriggerListener.Get(toolOne.btn_buy.gameObject).onClick = new EventTriggerListener.VoidDelegate(onToolBuy);
+                EventTriggerListener.Get(toolOne.btn_buy.gameObject).onClick = onToolBuy;
                 toolObj.SetActive(true);
             }
         }
-        toolKeys = new System.Collections.Generic.List<int>(this.toolDIct.Keys);
+        toolKeys = new List<int>(this.toolDIct.Keys);
         inited = true;
     }
     /// <summary>
@@ -271,7 +273,7 @@ public class UIShop : UnityEngine.MonoBehaviour {
                 if (lv >= oneTool.maxLv) {
                     toolShopOne.lv = lv - 1;
                     string path = string.Format("images/shop/{0}_{1}", toolShopOne.idx, toolShopOne.lv);
-                    UnityEngine.Sprite sprite = (object)UnityEngine.Resources.Load(path, typeof(UnityEngine.Sprite)) as UnityEngine.Sprite;
+                    Sprite sprite = Resources.Load(path, typeof(Sprite)) as Sprite;
                     toolShopOne.img1.sprite = sprite;
                     toolShopOne.nm.text = string.Format("LV.{0} {1}", lv, oneTool.name);
                     toolShopOne.desc.text = string.Format(oneTool.desc, oneTool.parm[lv - 1]);
@@ -287,7 +289,7 @@ public class UIShop : UnityEngine.MonoBehaviour {
                 else if (lv == ownedLv) {
                     toolShopOne.lv = lv;
                     string path = string.Format("images/shop/{0}_{1}", toolShopOne.idx, toolShopOne.lv);
-                    UnityEngine.Sprite sprite = (object)UnityEngine.Resources.Load(path, typeof(UnityEngine.Sprite)) as UnityEngine.Sprite;
+                    Sprite sprite = Resources.Load(path, typeof(Sprite)) as Sprite;
                     toolShopOne.img1.sprite = sprite;
                     toolShopOne.nm.text = string.Format("LV.{0} {1}", lv + 1, oneTool.name);
                     toolShopOne.desc.text = string.Format(oneTool.desc, oneTool.parm[lv]);
@@ -316,7 +318,7 @@ public class UIShop : UnityEngine.MonoBehaviour {
                 else {
                     toolShopOne.lv = lv;
                     string path = string.Format("images/shop/{0}_{1}", toolShopOne.idx, toolShopOne.lv);
-                    UnityEngine.Sprite sprite = (object)UnityEngine.Resources.Load(path, typeof(UnityEngine.Sprite)) as UnityEngine.Sprite;
+                    Sprite sprite = Resources.Load(path, typeof(Sprite)) as Sprite;
                     toolShopOne.img1.sprite = sprite;
                     toolShopOne.nm.text = string.Format("LV.{0} {1}", lv + 1, oneTool.name);
                     toolShopOne.desc.text = string.Format(oneTool.desc, oneTool.parm[lv]);
@@ -336,7 +338,7 @@ public class UIShop : UnityEngine.MonoBehaviour {
                 lv = ownedLv - lv;
                 toolShopOne.lv = lv;
                 string path = string.Format("images/shop/{0}_{1}", toolShopOne.idx, toolShopOne.lv);
-                UnityEngine.Sprite sprite = (object)UnityEngine.Resources.Load(path, typeof(UnityEngine.Sprite)) as UnityEngine.Sprite;
+                Sprite sprite = Resources.Load(path, typeof(Sprite)) as Sprite;
                 toolShopOne.img1.sprite = sprite;
                 toolShopOne.nm.text = string.Format("LV.{0} {1}", lv + 1, oneTool.name);
                 toolShopOne.desc.text = string.Format(oneTool.desc, oneTool.parm[lv]);
@@ -417,13 +419,13 @@ public class UIShop : UnityEngine.MonoBehaviour {
     /// <summary>
     /// Cat buy button. For the ad cat, it starts an ad reward instead of a coin purchase.
     /// </summary>
-    private void onBuy(UnityEngine.GameObject obj) {
+    private void onBuy(GameObject obj) {
         CatShopOne one = obj.transform.parent.GetComponent<CatShopOne>();
         CGuideClip.inst.checkFinish(3);
         if (hero.userCom.adCatId == one.idx) {
             // When newbie is not -1, or when running in the Windows editor, no ad is played and
             // the reward is granted at once.
-            if (hero.userData.newbie != -1 || UnityEngine.Application.platform == UnityEngine.RuntimePlatform.WindowsEditor) {
+            if (hero.userData.newbie != -1 || Application.platform == RuntimePlatform.WindowsEditor) {
                 show = true;
                 rewardFinish();
                 return;
@@ -443,7 +445,7 @@ public class UIShop : UnityEngine.MonoBehaviour {
     private void refreshButton(CatShopOne one) {
         hero.userCom.adCatId = 0;
         hero.userCom.lastADCatTime = Fun.Now;
-        one.btn_image.color = UnityEngine.Color.white;
+        one.btn_image.color = Color.white;
         one.img_ad.enabled = false;
         BE be = hero.userCom.catLevelParma[one.idx];
         one.img_buy.enabled = true;
@@ -478,7 +480,7 @@ public class UIShop : UnityEngine.MonoBehaviour {
     /// because showShopUI restyles every row on the next opening.
     /// </summary>
     public void refreshCatOne(int idx) {
-        if (!base.gameObject.activeSelf) {
+        if (!gameObject.activeSelf) {
             return;
         }
         CatShopOne catShopOne = this.shopDIct[idx];
@@ -493,7 +495,7 @@ public class UIShop : UnityEngine.MonoBehaviour {
                 catShopOne.price.text = "Free";
             }
             else {
-                catShopOne.btn_image.color = UnityEngine.Color.white;
+                catShopOne.btn_image.color = Color.white;
                 catShopOne.img_ad.enabled = false;
                 catShopOne.img_buy.enabled = true;
                 catShopOne.img_buydiamond.enabled = false;
@@ -520,7 +522,7 @@ public class UIShop : UnityEngine.MonoBehaviour {
             catShopOne.btn_buy.enabled = false;
         }
     }
-    private void onToolBuy(UnityEngine.GameObject obj) {
+    private void onToolBuy(GameObject obj) {
         ToolShopOne toolOne = obj.transform.parent.GetComponent<ToolShopOne>();
         hero.buyTool(toolOne.idx, toolOne);
     }
@@ -531,7 +533,7 @@ public class UIShop : UnityEngine.MonoBehaviour {
     /// </summary>
     public void adCat() {
         UIMain.inst.shopAdImg.SetActive(true);
-        if (base.gameObject.activeSelf) {
+        if (gameObject.activeSelf) {
             CatShopOne catShopOne = this.shopDIct[hero.userCom.adCatId];
             catShopOne.btn_image.color = this.adColor;
             catShopOne.img_ad.enabled = true;
@@ -544,7 +546,7 @@ public class UIShop : UnityEngine.MonoBehaviour {
     /// Resets the shop to the cat tab for the next opening. It also counts toward interstitial ads
     /// and reports guide step 11.
     /// </summary>
-    private void onClose(UnityEngine.GameObject obj) {
+    private void onClose(GameObject obj) {
         UIMain.inst.shopUI.gameObject.SetActive(false);
         this.tabIdx = 1;
         this.toggleCat.isOn = true;
