@@ -123,11 +123,11 @@ public class UICatShow : MonoBehaviour
         Sprite sp = Resources.Load(imgPath, typeof(Sprite)) as Sprite;
         imgCat.sprite = sp;
         txtname.text = string.Format("{0}:{1}",Language.GetLang(1702), xml.name);
-        txtrace.text = string.Format("{0}:{1}", Language.GetLang(1703), xml.race); ;
-        txttrait.text = string.Format("{0}:{1}", Language.GetLang(1704), xml.trait); ;
-        txtbri.text = string.Format("{0}:{1}", Language.GetLang(1705), xml.bri); ;
-        txtheight.text = string.Format("{0}:{1}", Language.GetLang(1706), xml.height); ;
-        txtweight.text = string.Format("{0}:{1}", Language.GetLang(1707), xml.weight); ;
+        txtrace.text = string.Format("{0}:{1}", Language.GetLang(1703), xml.race);
+        txttrait.text = string.Format("{0}:{1}", Language.GetLang(1704), xml.trait);
+        txtbri.text = string.Format("{0}:{1}", Language.GetLang(1705), xml.bri);
+        txtheight.text = string.Format("{0}:{1}", Language.GetLang(1706), xml.height);
+        txtweight.text = string.Format("{0}:{1}", Language.GetLang(1707), xml.weight);
         txtdesc.text = xml.desc;
     }
     void backColor(int id)

@@ -59,10 +59,6 @@ public class UIMain : MonoBehaviour
     float tipFreezTime = 0;
     float nowTipAlpha = 1;
     public float tipspeed = 3f;
-    public UIMain()
-    {
-
-    }
     /// <summary>
     /// Set in Start, so it is null before this object's Start has run.
     /// </summary>
@@ -202,7 +198,7 @@ public class UIMain : MonoBehaviour
         // The flag is cleared so the recompute runs once per request, at most once a second.
         needComputSec = false;
         hero.computMoneySec();
-        txtMoneySec.text = hero.secMoney; ;
+        txtMoneySec.text = hero.secMoney;
     }
     public void showFulltip()
     {

@@ -1,3 +1,6 @@
+using System.Globalization;
+using System.Xml;
+
 /// <summary>
 /// One cat's settings, read from the attributes of one XML element. Numbers use the pair (mantissa
 /// B, exponent E) for large money values.
@@ -22,13 +25,11 @@ public class catXML {
     public float xishu;
     public float showm;
     public float showt;
-    public catXML() {
-    }
     /// <summary>
     /// int.Parse and float.Parse throw if an attribute is absent, since GetAttribute then returns
     /// an empty string.
     /// </summary>
-    public void Init(System.Xml.XmlElement _catXml) {
+    public void Init(XmlElement _catXml) {
         id = int.Parse(_catXml.GetAttribute("id"));
         name = _catXml.GetAttribute("name");
         race = _catXml.GetAttribute("race");
@@ -37,18 +38,18 @@ public class catXML {
         height = _catXml.GetAttribute("height");
         weight = _catXml.GetAttribute("weight");
         desc = _catXml.GetAttribute("desc");
-        getb = float.Parse(_catXml.GetAttribute("produceB"), System.Globalization.CultureInfo.InvariantCulture);
+        getb = float.Parse(_catXml.GetAttribute("produceB"), CultureInfo.InvariantCulture);
         gete = int.Parse(_catXml.GetAttribute("produceE"));
         // The value is scaled by 0.001, so a time of 1500 in the file becomes 1.5.
-        longtime = float.Parse(_catXml.GetAttribute("time"), System.Globalization.CultureInfo.InvariantCulture) * 0.001f;
-        buyb = float.Parse(_catXml.GetAttribute("goldB"), System.Globalization.CultureInfo.InvariantCulture);
+        longtime = float.Parse(_catXml.GetAttribute("time"), CultureInfo.InvariantCulture) * 0.001f;
+        buyb = float.Parse(_catXml.GetAttribute("goldB"), CultureInfo.InvariantCulture);
         buye = int.Parse(_catXml.GetAttribute("goldE"));
         diamond = int.Parse(_catXml.GetAttribute("diamond"));
-        sellb = float.Parse(_catXml.GetAttribute("huigouB"), System.Globalization.CultureInfo.InvariantCulture);
+        sellb = float.Parse(_catXml.GetAttribute("huigouB"), CultureInfo.InvariantCulture);
         selle = int.Parse(_catXml.GetAttribute("huigouE"));
-        xishu = float.Parse(_catXml.GetAttribute("xishu"), System.Globalization.CultureInfo.InvariantCulture);
+        xishu = float.Parse(_catXml.GetAttribute("xishu"), CultureInfo.InvariantCulture);
         // valueH and valueS are fractions of the bar width in the shop. See UIShop.loadShop.
-        showm = float.Parse(_catXml.GetAttribute("valueH"), System.Globalization.CultureInfo.InvariantCulture);
-        showt = float.Parse(_catXml.GetAttribute("valueS"), System.Globalization.CultureInfo.InvariantCulture);
+        showm = float.Parse(_catXml.GetAttribute("valueH"), CultureInfo.InvariantCulture);
+        showt = float.Parse(_catXml.GetAttribute("valueS"), CultureInfo.InvariantCulture);
     }
 }

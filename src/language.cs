@@ -2,9 +2,6 @@ using System;
 using System.Text.RegularExpressions;
 public class Language
 {
-	public Language()
-	{
-	}
 	/// <summary>
 	/// Matches placeholders like "{=1503}"; the lazy digit run also accepts "{=}", which then fails
 	/// in int.Parse.
