@@ -120,7 +120,7 @@ public class CEffectPools : MonoBehaviour {
 
     public GameObject CreateGameObject(UnityEngine.Object obj, Vector3 pos, Quaternion qua)
     {
-        UnityEngine.GameObject mHull;
+        GameObject mHull;
 
         int iid = obj.GetInstanceID();
 

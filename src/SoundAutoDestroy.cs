@@ -16,7 +16,7 @@ public class SoundAutoDestroy : MonoBehaviour
     private bool started;
     void Start()
     {
-        sound = (AudioSource)transform.GetComponent<AudioSource>();
+        sound = transform.GetComponent<AudioSource>();
         deleteTime = Time.time + maxDelayTime;
         StartCoroutine(TickDelay());
         // Read once at start; the choice between pooling and destroying never changes afterwards.

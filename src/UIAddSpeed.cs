@@ -104,7 +104,7 @@ public class UIAddSpeed : MonoBehaviour
         Vector2 size = img_prog.rectTransform.sizeDelta;
         // Bar width scales remaining seconds against catAdLong; with catAdLong 100 and sec 25, the
         // bar is a quarter of the full width read in Start.
-        size.x = ((float)sec) / globalData.catAdLong * maxlen;
+        size.x = sec / globalData.catAdLong * maxlen;
         img_prog.rectTransform.sizeDelta = size;
     }
 }

@@ -31,9 +31,9 @@ public class gameRoot : MonoBehaviour
         _instance = this;
         soundContainer = new GameObject("_soundContainer");
 
-        FunManager manager = gameObject.AddComponent<FunManager>() as FunManager;
+        FunManager manager = gameObject.AddComponent<FunManager>();
         manager.InitFunManager();
-        var ceopen = gameObject.AddComponent<CEffectPools>() as CEffectPools;
+        gameObject.AddComponent<CEffectPools>();
         // Loading must finish before createPlayer, since the player needs the text, cat and shop
         // tables.
         StartCoroutine(load());
