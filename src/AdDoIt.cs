@@ -134,22 +134,22 @@ public class AdDoIt : MonoBehaviour {
         Debug.Log("奖励类型:"+ rewardType);
         switch (rewardType)
         {
-            case 1:
+            case AdType.getOff:
                 UIMain.inst.offgetUI.rewardFinish();
                 break;
-            case 2:
+            case AdType.getFreeCatPit:
                 UIMain.inst.onlineget4UI.rewardFinish();
                 break;
-            case 3:
+            case AdType.speedUpCatPit:
                 UIMain.inst.onlineget5UI.rewardFinish();
                 break;
-            case 4:
+            case AdType.addSpeed:
                 UIMain.inst.addspeedUI.rewardFinish();
                 break;
-            case 5:
+            case AdType.get5x:
                 UIMain.inst.shopUI.rewardFinish();
                 break;
-            case 6:
+            case AdType.getDiamond:
                 UIMain.inst.onlinediamondUI.rewardFinish();
                 break;
         }
@@ -162,22 +162,22 @@ public class AdDoIt : MonoBehaviour {
     {
         switch (rewardType)
         {
-            case 1:
+            case AdType.getOff:
                 UIMain.inst.offgetUI.rewardFailed();
                 break;
-            case 2:
+            case AdType.getFreeCatPit:
                 UIMain.inst.onlineget4UI.rewardFailed();
                 break;
-            case 3:
+            case AdType.speedUpCatPit:
                 UIMain.inst.onlineget5UI.rewardFailed();
                 break;
-            case 4:
+            case AdType.addSpeed:
                 UIMain.inst.addspeedUI.rewardFailed();
                 break;
-            case 5:
+            case AdType.get5x:
                 UIMain.inst.shopUI.rewardFailed();
                 break;
-            case 6:
+            case AdType.getDiamond:
                 UIMain.inst.onlinediamondUI.rewardFailed();
                 break;
         }

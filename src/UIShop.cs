@@ -430,7 +430,7 @@ public class UIShop : MonoBehaviour {
                 rewardFinish();
                 return;
             }
-            gameRoot.inst.HeroPlayer.ad.reward(5);
+            gameRoot.inst.HeroPlayer.ad.reward(AdType.get5x);
             // Set after requesting the ad, so rewardFinish accepts the callback that ends it.
             show = true;
         }
@@ -468,7 +468,7 @@ public class UIShop : MonoBehaviour {
         CatShopOne one = this.shopDIct[hero.userCom.adCatId];
         refreshButton(one);
         hero.userCom.addFreeCat(one.idx);
-        eff.showAdEff(5);
+        eff.showAdEff(AdType.get5x);
     }
     public void rewardFailed() {
         show = false;
