@@ -146,7 +146,7 @@ public class DragCat : MonoBehaviour
 			}
 			isMouseDown = false;
 			startDrag = false;
-			resetCube();
+			resetCat();
 		}
 		if(isMouseDown == true)
 		{
@@ -178,20 +178,20 @@ public class DragCat : MonoBehaviour
 			}
 			if(startDrag)
 			{
-				MoveCube();
+				MoveCat();
 			}
 		}
 			
 	}
 	
-	private void MoveCube()
+	private void MoveCat()
 	{
 		offset = maincamera.ScreenToWorldPoint(Input.mousePosition);
 		// One unit in front of the cat's alpha layer, so the dragged cat draws above the others.
 		offset.z = nowCat.catAlpha.position.z-1;
 		nowCat.catMove.position = offset;
 	}
-	private void resetCube()
+	private void resetCat()
 	{
 		if(nowCat!=null)
 		{

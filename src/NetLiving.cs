@@ -14,7 +14,7 @@ public class NetLiving
     public string secMoney;
     public DateTime freeCatTime;
 
-    public void InitNetLinging()
+    public void InitNetLiving()
     {
         userData = JsonConvert.DeserializeObject<UserData>(gameRoot.inst.userDataText);
         userCom = new UserCom(this);

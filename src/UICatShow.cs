@@ -20,7 +20,7 @@ public class UICatShow : MonoBehaviour
 
     NetLiving hero;
     int defaultSelectId = 1;
-    Dictionary<int, CatShowOne> showDIct = new Dictionary<int, CatShowOne>();
+    Dictionary<int, CatShowOne> showDict = new Dictionary<int, CatShowOne>();
     bool inited = false;
     Color selectColor;
     Camera maincamera;
@@ -41,7 +41,7 @@ public class UICatShow : MonoBehaviour
         refresh();
         reClickOne();
         // Throws if defaultSelectId is not a key in catXMLDict.
-        CatShowOne csOne = showDIct[defaultSelectId];
+        CatShowOne csOne = showDict[defaultSelectId];
         csOne.back.color = selectColor;
         if (!gameObject.activeSelf)
         {
@@ -70,7 +70,7 @@ public class UICatShow : MonoBehaviour
             csgo.name = string.Format("catshow_{0}", id);
             csgo.transform.SetParent(defaultCat.transform.parent, false);
             CatShowOne csOne = csgo.GetComponent<CatShowOne>();
-            showDIct.Add(id, csOne);
+            showDict.Add(id, csOne);
             // The icon path uses xml.id while the dictionary key is id; both must agree for the
             // image to match the entry.
             string imgPath = string.Format("images/cats/Icon_{0}", xml.id);
@@ -94,7 +94,7 @@ public class UICatShow : MonoBehaviour
         {
             int id = keyList[i];
             catXML xml = gameRoot.inst.catXMLDict[id];
-            CatShowOne csOne = showDIct[id];
+            CatShowOne csOne = showDict[id];
             bool ihave = hero.userCom.catLevelParma.ContainsKey(id);
             if (ihave)
             {
@@ -132,11 +132,11 @@ public class UICatShow : MonoBehaviour
     }
     void backColor(int id)
     {
-        if (!showDIct.ContainsKey(id))
+        if (!showDict.ContainsKey(id))
         {
             return;
         }
-        CatShowOne csOne = showDIct[id];
+        CatShowOne csOne = showDict[id];
         csOne.back.color = Color.white;
     }
     // Update is called once per frame
@@ -165,7 +165,7 @@ public class UICatShow : MonoBehaviour
                         // The old entry is reset before the new one is tinted; if the same entry
                         // is clicked again, it stays tinted.
                         backColor(defaultSelectId);
-                        CatShowOne csOne = showDIct[id];
+                        CatShowOne csOne = showDict[id];
                         csOne.back.color = selectColor;
                         defaultSelectId = csOne.id;
                         reClickOne();

@@ -21,11 +21,11 @@ public class UIShop : MonoBehaviour {
     /// <summary>
     /// Cat rows keyed by cat id, the same keys as gameRoot.inst.catXMLDict.
     /// </summary>
-    private Dictionary<int, CatShopOne> shopDIct = new Dictionary<int, CatShopOne>();
+    private Dictionary<int, CatShopOne> shopDict = new Dictionary<int, CatShopOne>();
     /// <summary>
     /// Tool rows keyed by toolId * 10000 + level index. For example, tool 2 at index 3 gives 20003.
     /// </summary>
-    private Dictionary<int, ToolShopOne> toolDIct = new Dictionary<int, ToolShopOne>();
+    private Dictionary<int, ToolShopOne> toolDict = new Dictionary<int, ToolShopOne>();
     /// <summary>
     /// Tint for the cat row that can currently be had for free by watching an ad. Parsed in
     /// initShopUI.
@@ -36,7 +36,7 @@ public class UIShop : MonoBehaviour {
     /// </summary>
     private int tabIdx = 1;
     /// <summary>
-    /// toolDIct keys copied in insertion order, fixed once loadShop has run. refreshTools and
+    /// toolDict keys copied in insertion order, fixed once loadShop has run. refreshTools and
     /// buyToolRefresh read them by position.
     /// </summary>
     private List<int> toolKeys;
@@ -79,7 +79,7 @@ public class UIShop : MonoBehaviour {
     }
     /// <summary>
     /// Acts as an open/close switch: calling it while the shop is open closes it. Rows are created
-    /// on the first call before any refresh, since the refresh methods index shopDIct and toolKeys.
+    /// on the first call before any refresh, since the refresh methods index shopDict and toolKeys.
     /// </summary>
     public void showShopUI() {
         if (!inited) {
@@ -107,7 +107,7 @@ public class UIShop : MonoBehaviour {
         for (int i = 0; i < hero.userData.maxLv; i++) {
             int keyOne = keys[i];
             catXML oneXML = gameRoot.inst.catXMLDict[keyOne];
-            CatShopOne shopOne = this.shopDIct[keyOne];
+            CatShopOne shopOne = this.shopDict[keyOne];
             // A cat missing from catLevelParma is not discovered yet. It shows as "???" with a
             // silhouette and cannot be bought.
             bool exs = hero.userCom.catLevelParma.ContainsKey(keyOne);
@@ -193,7 +193,7 @@ public class UIShop : MonoBehaviour {
             catObj.transform.SetParent(this.catDefault.transform.parent, false);
             CatShopOne shopOne = catObj.GetComponent<CatShopOne>();
             shopOne.idx = catId;
-            this.shopDIct.Add(catId, shopOne);
+            this.shopDict.Add(catId, shopOne);
             // The click handler is on btn_buy, so onBuy reads CatShopOne from the button's parent.
             EventTriggerListener.Get(shopOne.btn_buy.gameObject).onClick = onBuy;
             string path = string.Format("images/cats/Icon_{0}", oneXML.id);
@@ -232,12 +232,12 @@ public class UIShop : MonoBehaviour {
                 ToolShopOne toolOne = toolObj.GetComponent<ToolShopOne>();
                 toolOne.idx = toolId;
                 toolOne.text_get.text = Language.GetLang(1204);
-                this.toolDIct.Add(toolKey, toolOne);
+                this.toolDict.Add(toolKey, toolOne);
                 EventTriggerListener.Get(toolOne.btn_buy.gameObject).onClick = onToolBuy;
                 toolObj.SetActive(true);
             }
         }
-        toolKeys = new List<int>(this.toolDIct.Keys);
+        toolKeys = new List<int>(this.toolDict.Keys);
         inited = true;
     }
     /// <summary>
@@ -250,7 +250,7 @@ public class UIShop : MonoBehaviour {
         int tools2 = hero.userData.tools2;
         for (int i = 0; i < toolKeys.Count; i++) {
             int idx = toolKeys[i];
-            ToolShopOne toolShopOne = toolDIct[idx];
+            ToolShopOne toolShopOne = toolDict[idx];
             int column = i % toolTypes;
             int ownedLv;
             toolXML oneTool;
@@ -379,7 +379,7 @@ public class UIShop : MonoBehaviour {
         int toolTypes = 2;
         for (int i = 0; i < toolKeys.Count; i++) {
             int key = toolKeys[i];
-            ToolShopOne toolShopOne = this.toolDIct[key];
+            ToolShopOne toolShopOne = this.toolDict[key];
             if (toolShopOne.idx == upone.idx) {
                 // Only the first row matching the same tool and the next level is unlocked,
                 // because of the break below.
@@ -465,14 +465,14 @@ public class UIShop : MonoBehaviour {
         if (hero.userCom.adCatId < 1) {
             return;
         }
-        CatShopOne one = this.shopDIct[hero.userCom.adCatId];
+        CatShopOne one = this.shopDict[hero.userCom.adCatId];
         refreshButton(one);
         hero.userCom.addFreeCat(one.idx);
         eff.showAdEff(AdType.get5x);
     }
     public void rewardFailed() {
         show = false;
-        CatShopOne one = this.shopDIct[hero.userCom.adCatId];
+        CatShopOne one = this.shopDict[hero.userCom.adCatId];
         refreshButton(one);
     }
     /// <summary>
@@ -483,7 +483,7 @@ public class UIShop : MonoBehaviour {
         if (!gameObject.activeSelf) {
             return;
         }
-        CatShopOne catShopOne = this.shopDIct[idx];
+        CatShopOne catShopOne = this.shopDict[idx];
         BE be = hero.userCom.catLevelParma[idx];
         catShopOne.img_ad.enabled = false;
         if (be.buyStat == 1) {
@@ -529,12 +529,12 @@ public class UIShop : MonoBehaviour {
     /// <summary>
     /// Announces a new free ad cat. The main-screen marker is always shown; the row is restyled
     /// only if the shop is open. hero.userCom.adCatId must already hold a cat id present in
-    /// shopDIct.
+    /// shopDict.
     /// </summary>
     public void adCat() {
         UIMain.inst.shopAdImg.SetActive(true);
         if (gameObject.activeSelf) {
-            CatShopOne catShopOne = this.shopDIct[hero.userCom.adCatId];
+            CatShopOne catShopOne = this.shopDict[hero.userCom.adCatId];
             catShopOne.btn_image.color = this.adColor;
             catShopOne.img_ad.enabled = true;
             catShopOne.img_buy.enabled = false;

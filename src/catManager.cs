@@ -59,10 +59,10 @@ public class catManager : MonoBehaviour
         }
 
         float bb; int ee;
-        BE cAtLvParma = hero.userCom.catLevelParma[idx];
-        // Price equals cAtLvParma.b times tool2, normalised by checkE into mantissa and exponent
+        BE catLvParma = hero.userCom.catLevelParma[idx];
+        // Price equals catLvParma.b times tool2, normalised by checkE into mantissa and exponent
         // form.
-        Fun.checkE(cAtLvParma.b * hero.userCom.tool2, cAtLvParma.e, out bb, out ee);
+        Fun.checkE(catLvParma.b * hero.userCom.tool2, catLvParma.e, out bb, out ee);
         UIMain.inst.catHomePrice.text = Fun.moneyToABC(bb, ee);
     }
 

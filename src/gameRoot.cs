@@ -231,7 +231,7 @@ public class gameRoot : MonoBehaviour
     private void createPlayer()
     {
         HeroPlayer = new NetLiving();
-        HeroPlayer.InitNetLinging();
+        HeroPlayer.InitNetLiving();
         UIMain.inst.InitUserData();
         var cm = gameObject.AddComponent<catManager>();
         cm.initCatManager();
