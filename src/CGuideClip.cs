@@ -78,7 +78,6 @@ public class CGuideStep
     public float delayTime;
     public int nextblack;
     public int guidestepsaveAdd = 0;
-    public CGuideStep() { }
     public void add(CGuide g)
     {
         clips.Add(g);
